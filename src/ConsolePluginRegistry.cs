@@ -53,7 +53,10 @@ namespace Alredor.Ssm.Core.Runtime.ExtensionManager
 					metadata.Password = string.Empty;
 				}
 				// The caller's object is changed: its Password is cleared after encryption.
-				pluginStore.Add(metadata);
+				if (!pluginStore.Add(metadata))
+				{
+					throw new Exception("[CONSOLEPLUGINREGISTRY] Plugin metadata not stored");
+				}
 			}
 			catch (Exception ep)
 			{
@@ -71,7 +74,10 @@ namespace Alredor.Ssm.Core.Runtime.ExtensionManager
 					metadata.EncrypedPassword = strongPw.EncryptPW(metadata.Password);
 					metadata.Password = string.Empty;
 				}
-				pluginStore.Update(metadata);
+				if (!pluginStore.Update(metadata))
+				{
+					throw new Exception("[CONSOLEPLUGINREGISTRY] Plugin metadata not updated");
+				}
 			}
 			catch (Exception ep)
 			{
@@ -83,9 +89,10 @@ namespace Alredor.Ssm.Core.Runtime.ExtensionManager
 		{
 			try
 			{
-				// The store's false result for a missing path is not passed on; only exceptions
-				// are wrapped.
-				pluginStore.Delete(pluginPath);
+				if (!pluginStore.Delete(pluginPath))
+				{
+					throw new Exception("[CONSOLEPLUGINREGISTRY] Plugin metadata not deleted");
+				}
 			}
 			catch (Exception ep)
 			{

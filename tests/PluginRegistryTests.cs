@@ -21,7 +21,7 @@ namespace Alredor.Ssm.Core.Runtime.ExtensionManager.Tests
 		{
 			Register("secret-pw");
 			PluginMetadata second = new PluginMetadata { Path = Plugin.Path, ID = "other" };
-			Registry.RegisterPluginMeta(second);
+			Assert.Throws<Exception>(() => Registry.RegisterPluginMeta(second));
 
 			string xml = File.ReadAllText(StorePath);
 			Assert.DoesNotContain("secret-pw", xml);
@@ -48,7 +48,7 @@ namespace Alredor.Ssm.Core.Runtime.ExtensionManager.Tests
 			meta.IP = "10.0.0.9";
 			meta.Password = "new-pw";
 			Registry.UpdatePluginMeta(meta);
-			Registry.UpdatePluginMeta(new PluginMetadata { Path = "unknown.dll" });
+			Assert.Throws<Exception>(() => Registry.UpdatePluginMeta(new PluginMetadata { Path = "unknown.dll" }));
 
 			Assert.True(Registry.LoadPluginMetadata());
 			PluginMetadata read = Assert.Single(Registry.GetRegisteredPluginMetas());
@@ -60,11 +60,32 @@ namespace Alredor.Ssm.Core.Runtime.ExtensionManager.Tests
 		public void UnRegisterPluginMeta_RemovesEntryFromStore()
 		{
 			Register("secret-pw");
-			Registry.UnRegisterPluginMeta("unknown.dll");
+			Assert.Throws<Exception>(() => Registry.UnRegisterPluginMeta("unknown.dll"));
 			Registry.UnRegisterPluginMeta(Plugin.Path);
 
 			Assert.True(Registry.LoadPluginMetadata());
 			Assert.Empty(Registry.GetRegisteredPluginMetas());
+		}
+
+		[Fact]
+		public void Changes_FailAndAreUndoneWhenStoreCannotBeWritten()
+		{
+			Register("secret-pw");
+			PluginMetadata meta = Registry.GetRegisteredPluginMeta(Plugin.Path);
+			File.Delete(StorePath);
+			Directory.CreateDirectory(StorePath);
+			try
+			{
+				meta.IP = "10.0.0.9";
+				Assert.Throws<Exception>(() => Registry.UpdatePluginMeta(meta));
+				Assert.Throws<Exception>(() => Registry.UnRegisterPluginMeta(Plugin.Path));
+				Assert.Throws<Exception>(() => Registry.RegisterPluginMeta(new PluginMetadata { Path = "other.dll" }));
+				Assert.Equal("127.0.0.1", Assert.Single(Registry.GetRegisteredPluginMetas()).IP);
+			}
+			finally
+			{
+				Directory.Delete(StorePath);
+			}
 		}
 	}
 }

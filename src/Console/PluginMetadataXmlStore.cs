@@ -50,13 +50,14 @@ namespace Alredor.Ssm.Core.Runtime.ExtensionManager.Console
 				return false;
 			}
 			pluginMetaList.Add(data);
-			// The item is already in memory before Save, so it remains there if saving fails.
+			// The item is already in memory before Save, so it is taken out again if saving fails.
 			try
 			{
 				this.Save();
 			}
 			catch (Exception)
 			{
+				pluginMetaList.Remove(data);
 				LogManager.OutputDebugString(LOG_TYPE.PLUGIN_META, SUB_LOG_TYPE.ERROR, "[PLUGINMETASTORE] Metadata add fails.");
 				return false;
 			}
@@ -80,6 +81,7 @@ namespace Alredor.Ssm.Core.Runtime.ExtensionManager.Console
 				LogManager.OutputDebugString(LOG_TYPE.PLUGIN_META, SUB_LOG_TYPE.ERROR, "[PLUGINMETASTORE] Metadata update fails.");
 				return false;
 			}
+			PluginMetadata old = pluginMetas.ElementAt(0).DeepCopy();
 			try
 			{
 				// Values are copied onto the stored object so callers' references to it stay tied
@@ -89,6 +91,7 @@ namespace Alredor.Ssm.Core.Runtime.ExtensionManager.Console
 			}
 			catch (Exception)
 			{
+				SetProperties(old, pluginMetas.ElementAt(0));
 				LogManager.OutputDebugString(LOG_TYPE.PLUGIN_META, SUB_LOG_TYPE.ERROR, "[PLUGINMETASTORE] Metadata update fails.");
 				return false;
 			}
@@ -112,6 +115,8 @@ namespace Alredor.Ssm.Core.Runtime.ExtensionManager.Console
 				LogManager.OutputDebugString(LOG_TYPE.PLUGIN_META, SUB_LOG_TYPE.ERROR, "[PLUGINMETASTORE] Metadata delete fails.");
 				return false;
 			}
+			PluginMetadata deleted = pluginMetas.ElementAt(0);
+			int index = pluginMetaList.IndexOf(deleted);
 			try
 			{
 				pluginMetaList.Remove(pluginMetas.ElementAt(0));
@@ -119,6 +124,7 @@ namespace Alredor.Ssm.Core.Runtime.ExtensionManager.Console
 			}
 			catch (Exception)
 			{
+				pluginMetaList.Insert(index, deleted);
 				LogManager.OutputDebugString(LOG_TYPE.PLUGIN_META, SUB_LOG_TYPE.ERROR, "[PLUGINMETASTORE] Metadata delete fails.");
 				return false;
 			}
@@ -225,12 +231,13 @@ namespace Alredor.Ssm.Core.Runtime.ExtensionManager.Console
 			try
 			{
 				// The list comes from deserializing a List, so the cast holds; errors are logged
-				// only, so callers are not told of a failed write.
+				// and passed on, so callers are told of a failed write.
 				XmlSerializerUtility.Serialize<List<PluginMetadata>>(this.pluginMetaList as List<PluginMetadata>, Path);
 			}
 			catch (Exception)
 			{
 				LogManager.OutputDebugString(LOG_TYPE.PLUGIN_META, SUB_LOG_TYPE.ERROR, "[PLUGINMETADATAXMLSTORE] Exception in Save");
+				throw;
 			}
 		}
 	}
