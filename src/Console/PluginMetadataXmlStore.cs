@@ -212,10 +212,10 @@ namespace Alredor.Ssm.Core.Runtime.ExtensionManager.Console
 			try
 			{
 				Type type = target.GetType();
-				foreach (PropertyInfo info1 in source.GetType().GetProperties())
+				foreach (PropertyInfo sourceProperty in source.GetType().GetProperties())
 				{
-					MethodInfo getter = info1.GetGetMethod();
-					MethodInfo setter = type.GetProperty(info1.Name).GetSetMethod();
+					MethodInfo getter = sourceProperty.GetGetMethod();
+					MethodInfo setter = type.GetProperty(sourceProperty.Name).GetSetMethod();
 					object value = getter.Invoke(source, null);
 					setter.Invoke(target, new[] { value });
 				}
