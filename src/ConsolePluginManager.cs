@@ -32,14 +32,12 @@ namespace Alredor.Ssm.Core.Runtime.ExtensionManager
 
 		public override SsmEvent GetSsmEventFromEventObj(EventObj eventObj)
 		{
-			SsmEvent ssmEvent = eventAdapter.GetSsmEvent(eventObj);
-			return ssmEvent;
+			return eventAdapter.GetSsmEvent(eventObj);
 		}
 
 		public override SsmMedia GetSsmMediaFromMediaObj(MediaObj medObj)
 		{
-			SsmMedia ssmMedia = mediaAdaptor.GetSsmMedia(medObj);
-			return ssmMedia;
+			return mediaAdaptor.GetSsmMedia(medObj);
 		}
 	}
 

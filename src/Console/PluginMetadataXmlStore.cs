@@ -25,11 +25,9 @@ namespace Alredor.Ssm.Core.Runtime.ExtensionManager.Console
 		{
 			get
 			{
-				string path = AppDomain.CurrentDomain.BaseDirectory;
 				// Example: a base directory of C:\App\ gives C:\App\\plugins\PluginMetadata.xml;
 				// Windows accepts the doubled separator.
-				path = string.Format("{0}\\plugins\\PluginMetadata.xml", path);
-				return path;
+				return string.Format("{0}\\plugins\\PluginMetadata.xml", AppDomain.CurrentDomain.BaseDirectory);
 			}
 		}
 
