@@ -46,7 +46,7 @@ namespace Alredor.Ssm.Core.Runtime.ExtensionManager
 				}
 				// Non-null here because CanPluginBeStarted has already confirmed the path matches
 				// a plugin.
-				Lazy<Plugin> plugin = PluginList.Find((p) => p.Value.Path.ToString() == path);
+				Lazy<Plugin> plugin = PluginList.Find((p) => p.Value.Path == path);
 				LogManager.OutputDebugString(LOG_TYPE.PLUGIN_MAN, SUB_LOG_TYPE.DEBUG, string.Format("Trying to start plugin {0}", plugin.Value.Descriptor.Name));
 				plugin.Value.Start(true);
 				LogManager.OutputDebugString(LOG_TYPE.PLUGIN_MAN, SUB_LOG_TYPE.DEBUG, string.Format("Plugin Started {0}", plugin.Value.Descriptor.Name));
@@ -158,7 +158,7 @@ namespace Alredor.Ssm.Core.Runtime.ExtensionManager
 			PluginDescriptor desc = null;
 			try
 			{
-				Lazy<Plugin> plugin = PluginList.Find((Lazy<Plugin> p) => p.Value.Path == path);
+				Lazy<Plugin> plugin = PluginList.Find((p) => p.Value.Path == path);
 				desc = plugin.Value.Descriptor;
 			}
 			catch (Exception ep)
@@ -195,7 +195,7 @@ namespace Alredor.Ssm.Core.Runtime.ExtensionManager
 
 		protected virtual bool CanPluginBeStarted(string pluginPath)
 		{
-			Lazy<Plugin> plugin = PluginList.Find(p => p.Value.Path.ToString() == pluginPath);
+			Lazy<Plugin> plugin = PluginList.Find(p => p.Value.Path == pluginPath);
 			if (plugin == null)
 			{
 				LogManager.OutputDebugString(LOG_TYPE.PLUGIN_META, SUB_LOG_TYPE.ERROR, "[PLUGINMANAGER] Given plugin does not exist.");
