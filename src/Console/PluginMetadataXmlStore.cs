@@ -79,17 +79,18 @@ namespace Alredor.Ssm.Core.Runtime.ExtensionManager.Console
 				LogManager.OutputDebugString(LOG_TYPE.PLUGIN_META, SUB_LOG_TYPE.ERROR, "[PLUGINMETASTORE] Metadata update fails.");
 				return false;
 			}
-			PluginMetadata old = pluginMetas.ElementAt(0).DeepCopy();
+			PluginMetadata stored = pluginMetas.ElementAt(0);
+			PluginMetadata old = stored.DeepCopy();
 			try
 			{
 				// Values are copied onto the stored object so callers' references to it stay tied
 				// to the list.
-				SetProperties(data, pluginMetas.ElementAt(0));
+				SetProperties(data, stored);
 				this.Save();
 			}
 			catch (Exception)
 			{
-				SetProperties(old, pluginMetas.ElementAt(0));
+				SetProperties(old, stored);
 				LogManager.OutputDebugString(LOG_TYPE.PLUGIN_META, SUB_LOG_TYPE.ERROR, "[PLUGINMETASTORE] Metadata update fails.");
 				return false;
 			}
@@ -117,7 +118,7 @@ namespace Alredor.Ssm.Core.Runtime.ExtensionManager.Console
 			int index = pluginMetaList.IndexOf(deleted);
 			try
 			{
-				pluginMetaList.Remove(pluginMetas.ElementAt(0));
+				pluginMetaList.Remove(deleted);
 				this.Save();
 			}
 			catch (Exception)
